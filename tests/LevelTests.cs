@@ -143,6 +143,22 @@ public class LevelTests
     }
 
     [Fact]
+    public void GizmosDrawEachCheckWhereItLooks()
+    {
+        GameObject feet = new GameObject("feet");
+        feet.transform.position = new Vector2(-5f, -0.5f);
+        Program.Set(level1, "groundCheck", feet.transform);
+        level1.gameObject.SendMessage("OnDrawGizmos", null);
+        Assert.Equal(new[]
+        {
+            "line (-5.00, 0.00, 0.00) (-5.60, 0.00, 0.00) red",
+            "line (-5.00, 0.00, 0.00) (-4.40, 0.00, 0.00) green",
+            "line (-5.00, -0.50, 0.00) (-5.00, -1.10, 0.00) blue",
+            "wire cube (-5.00, 0.00, 0.00) (1.20, 1.20, 0.00) cyan"
+        }, Lines());
+    }
+
+    [Fact]
     public void ExampleRunsTypedFramesAndTellsBackWhatItCantRead()
     {
         Console.SetIn(new StringReader("2 L\n\nfly\n1 Q\n1\n"));
