@@ -308,19 +308,24 @@ namespace UnityEngine
                 Vector2 centre = box.transform.position;
                 if (delta.x != 0f)
                 {
-                    float edge = centre.x - Math.Sign(delta.x) * (box.size.x + own.size.x) / 2f;
-                    to.x = delta.x > 0f ? Math.Min(to.x, edge) : Math.Max(to.x, edge);
+                    to.x = Stop(to.x, delta.x, centre.x, box.size.x + own.size.x);
                     body.linearVelocity.x = 0f;
                 }
                 else
                 {
-                    float edge = centre.y - Math.Sign(delta.y) * (box.size.y + own.size.y) / 2f;
-                    to.y = delta.y > 0f ? Math.Min(to.y, edge) : Math.Max(to.y, edge);
+                    to.y = Stop(to.y, delta.y, centre.y, box.size.y + own.size.y);
                     body.linearVelocity.y = 0f;
                 }
                 touching.Add(box);
             }
             body.position = to;
+        }
+
+        // Keeps a coordinate that moves by delta from passing the near edge of a box, sizes being
+        // the two boxes' widths along that axis added up.
+        private static float Stop(float to, float delta, float centre, float sizes)
+        {
+            return delta > 0f ? Math.Min(to, centre - sizes / 2f) : Math.Max(to, centre + sizes / 2f);
         }
 
         // The box colliders whose layer is in the mask.
