@@ -20,7 +20,7 @@ public class BallWinState : BallState
         base.Enter();
 
         // The pinned ball keeps overlapping the goal, so base Update re-enters this state each
-        // frame. This flag stops the setup and the effect from repeating.
+        // frame. This flag stops the setup and the effect from repeating until the sequence ends.
         if (!alreadyWon)
         {
             alreadyWon = true;
@@ -50,9 +50,12 @@ public class BallWinState : BallState
         float scaleFactor = 1f + (winTimer / 8f) * winTimer;
         rb.transform.localScale = originalScale * scaleFactor;
 
-        // Gravity is reset to a fixed 3, not to the value it had before the win.
+        // Gravity is reset to a fixed 3, not to the value it had before the win. The ball goes back
+        // to spawn, off the goal, so play continues and a later win celebrates again.
         if (winTimer >= 8.1f)
         {
+            alreadyWon = false;
+            rb.position = new Vector2(-5f, 0f);
             rb.transform.localScale = originalScale;
             rb.transform.rotation = originalRotation;
             rb.gravityScale = 3f;

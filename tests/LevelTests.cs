@@ -130,6 +130,13 @@ public class LevelTests
         Assert.InRange(frames / 60f, 8.1f - 1f / 60f, 8.1f + 1f / 60f);
         Assert.EndsWith("scale 1.00 turn 0", last);
         Assert.Equal(3f, level1.rb.gravityScale);
+
+        // Play goes on from spawn, and a later win celebrates again.
+        Assert.Contains("position (-5.00, 0.00) velocity (0.00, 0.00)", Run(30));
+        Assert.IsType<BallIdleState>(State());
+        level1.rb.position = new Vector2(-94.62f, -27f);
+        Run(1);
+        Assert.Equal(2, Lines().Count(line => line.StartsWith("spawn victory effect")));
     }
 
     [Fact]
