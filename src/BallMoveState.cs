@@ -1,7 +1,7 @@
 using UnityEngine;
 public class BallMoveState : BallState
 {
-    private float ms = 15f;
+    private float moveSpeed = 15f;
     public BallMoveState(Level1 _level1, StateMachine _stateMachine) : base(_level1, _stateMachine)
     {
 
@@ -32,13 +32,13 @@ public class BallMoveState : BallState
         }
         if (Input.GetKey(KeyCode.L))
         {
-            // With ms = 15, speed is -15 at t = 0, 0 at t = 1 s and +15 at t = 2 s. The push
+            // With moveSpeed = 15, speed is -15 at t = 0, 0 at t = 1 s and +15 at t = 2 s. The push
             // decays and then flips direction.
-            rb.linearVelocity = new Vector2(-ms+(timer*ms), rb.linearVelocity.y);
+            rb.linearVelocity = new Vector2(-moveSpeed+(timer*moveSpeed), rb.linearVelocity.y);
         }
         if (Input.GetKey(KeyCode.J))
         {
-            rb.linearVelocity = new Vector2(ms-(timer*ms), rb.linearVelocity.y);
+            rb.linearVelocity = new Vector2(moveSpeed-(timer*moveSpeed), rb.linearVelocity.y);
         }
         if (level1.IsGroundDetected() && Input.GetKey(KeyCode.LeftShift))
         {
